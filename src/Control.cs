@@ -1,0 +1,199 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Control : MonoBehaviour
+{
+    public Transform hero;
+    public Material MatUP;
+    public Material MatDOWN;
+    public Material MatLEFT;
+    public Material MatRIGHT;
+    public Transform fail;
+    public Transform win;
+    public float speed;
+    public Transform textP;
+    public int live = 3;
+    public string napr;
+    public string nameAttack;
+    public int vragN = 3;
+    public float oldTime5;
+    public float InitialAccelY;
+    public float InitialAccelX;
+
+    public virtual void Start()
+    {
+        oldTime5 = 0;
+        napr = "up";
+        InitialAccelX = Input.acceleration.x;
+        InitialAccelY = Input.acceleration.y;
+    }
+
+    public virtual void Update()
+    {
+        if (vragN > 0)
+        {
+            if (live > 0)
+            {
+                // Tilt is measured against the device pose captured in Start, with a 0.2 dead
+                // zone. Only one axis is acted on per frame, checked in the order left, right,
+                // down, up.
+                if (!(((Input.acceleration.x - InitialAccelX) <= 0.2f)))
+                {
+                    // Method names and the heading they set do not match. MoveLeft steps along -x
+                    // and sets napr to "right", so shots follow the movement actually made.
+                    MoveLeft();
+                }
+                else
+                {
+                    if (!(((Input.acceleration.x - InitialAccelX) >= (-0.2f))))
+                    {
+                        right();
+                    }
+                    else
+                    {
+                        if (!(((Input.acceleration.y - InitialAccelY) <= 0.2f)))
+                        {
+                            MoveDown();
+                        }
+                        else
+                        {
+                            if (!(((Input.acceleration.y - InitialAccelY) >= (-0.2f))))
+                            {
+                                MoveUp();
+                            }
+                        }
+                    }
+                }
+                // Shots are limited to one per second. oldTime5 starts at 0, so the first tap
+                // fires at once.
+                if (Input.GetMouseButton(0) && !((Time.time <= oldTime5)))
+                {
+                    atack();
+                    oldTime5 = (Time.time + 1);
+                }
+            }
+            else
+            {
+                // Once lives reach zero, input is ignored and the fail marker is moved onto textP.
+                // The win check comes first, so clearing all enemies wins even with no lives left.
+                fail.position = textP.position;
+            }
+        }
+        else
+        {
+            win.position = textP.position;
+        }
+    }
+
+    public virtual void atack()
+    {
+        switch (napr)
+        {
+            case "left":
+            {
+                // speed here is a direction for the ray, not a length. test2 always casts up to 12
+                // units, so only its sign matters.
+                atack2(test2(new Vector3(speed, 0, 0)));
+                break;
+            }
+
+            case "right":
+            {
+                atack2(test2(new Vector3(-speed, 0, 0)));
+                break;
+            }
+
+            case "up":
+            {
+                atack2(test2(new Vector3(0, 0, speed)));
+                break;
+            }
+
+            case "down":
+            {
+                atack2(test2(new Vector3(0, 0, -speed)));
+                break;
+            }
+        }
+    }
+
+    public virtual void atack2(Transform tf)
+    {
+        if (tf == null)
+        {
+            return;
+        }
+        nameAttack = tf.name;
+        // Hits are matched by exact object name. Only "brik" and "vrag" react, and only a "vrag"
+        // hit brings the round closer to a win.
+        if (tf.name == "brik")
+        {
+            Destroy(tf.gameObject);
+        }
+        if (tf.name == "vrag")
+        {
+            vragN--;
+            Destroy(tf.gameObject);
+        }
+    }
+
+    public virtual void MoveLeft()
+    {
+        napr = "right";
+        MoveBy(-speed, 0);
+        hero.renderer.material = MatRIGHT;
+    }
+
+    public virtual void right()
+    {
+        napr = "left";
+        MoveBy(speed, 0);
+        hero.renderer.material = MatLEFT;
+    }
+
+    public virtual void MoveUp()
+    {
+        napr = "down";
+        MoveBy(0, -speed);
+        hero.renderer.material = MatDOWN;
+    }
+
+    public virtual void MoveDown()
+    {
+        napr = "up";
+        MoveBy(0, speed);
+        hero.renderer.material = MatUP;
+    }
+
+    public virtual void MoveBy(float xX, float yY)
+    {
+        if (CanMove(new Vector3(xX, 0, yY)))
+        {
+            hero.position = (hero.position + new Vector3(xX, 0, yY));
+        }
+    }
+
+    public virtual bool CanMove(Vector3 To)
+    {
+        int cast;
+        // Returns false when anything lies within 0.5 units in the direction of travel. So speed
+        // steps larger than about 0.5 can pass into a collider.
+        if (Physics.Raycast(hero.position, To, 0.5f))
+        {
+            cast = 0;
+        }
+        else
+        {
+            cast = 1;
+        }
+        return (cast != 0);
+    }
+
+    public virtual Transform test2(Vector3 To)
+    {
+        RaycastHit cast = new RaycastHit();
+        // The nearest collider within 12 units along To, or null if nothing is hit.
+        return (!(Physics.Raycast(hero.position, To, out cast, 12)) ? null : cast.transform);
+    }
+}

@@ -1,0 +1,328 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Enemy : MonoBehaviour
+{
+    public Material EnemyMaterialUp;
+    public Material MatDOWN2;
+    public Material MatLEFT2;
+    public Material MatRIGHT2;
+    public Transform Bullet;
+    public string napr;
+    public float speed;
+    public string CurrentDirection;
+    public float oldTime;
+    public bool IsAttacking;
+    public GameObject patron;
+    public bool atackC = false;
+    public float oldTime2;
+    public float oldTime3;
+    public float oldTime4;
+    public Transform SecondBullet;
+    public Transform hero;
+
+    public virtual void Start()
+    {
+        atackC = false;
+        IsAttacking = false;
+        CurrentDirection = "down";
+        napr = "down";
+        oldTime = (Time.time + 2);
+    }
+
+    public virtual void Update()
+    {
+        // All enemy behaviour stops once the player has no lives left.
+        if (((Control)hero.GetComponent(typeof(Control))).live > 0)
+        {
+            if (!((Time.time <= oldTime4)))
+            {
+                // Hides the bullet once the 0.5 s set in atack2 has passed.
+                Bullet.renderer.enabled = false;
+            }
+            if (!((Time.time <= oldTime3)))
+            {
+                // Line of sight is checked every 2 seconds. That spacing also limits how often an
+                // enemy can shoot.
+                testWar();
+                oldTime3 = (Time.time + 2);
+            }
+            if (!IsAttacking)
+            {
+                if (!((Time.time <= oldTime)))
+                {
+                    // megaII is called twice when the first call returns a positive value. The
+                    // second call draws new random numbers and may change CurrentDirection again.
+                    if (megaII() > 0)
+                    {
+                        megaII();
+                    }
+                    oldTime = (Time.time + 2);
+                }
+                Patrol();
+            }
+        }
+    }
+
+    public virtual void left1()
+    {
+        napr = "right";
+        StepBy(-speed, 0);
+        transform.renderer.material = MatRIGHT2;
+    }
+
+    public virtual void right1()
+    {
+        napr = "left";
+        StepBy(speed, 0);
+        transform.renderer.material = MatLEFT2;
+    }
+
+    public virtual void WalkUp()
+    {
+        napr = "down";
+        StepBy(0, -speed);
+        transform.renderer.material = MatDOWN2;
+    }
+
+    public virtual void down1()
+    {
+        napr = "up";
+        StepBy(0, speed);
+        transform.renderer.material = EnemyMaterialUp;
+    }
+
+    public virtual void StepBy(float xX, float yY)
+    {
+        // The enemy moves only if the nearest hit is more than 0.5 away. When nothing is hit
+        // within 12 units, ObstacleDistance returns 0, so the enemy also stops in open space.
+        if (!(((ObstacleDistance(new Vector3(xX, 0, yY)) <= 0.5f))))
+        {
+            transform.position = (transform.position + new Vector3(xX, 0, yY));
+        }
+    }
+
+    public virtual string testCol(Vector3 To)
+    {
+        RaycastHit cast = new RaycastHit();
+        return (!(Physics.Raycast(transform.position, To, out cast, 12)) ? System.String.Empty : cast.transform.name);
+    }
+
+    public virtual float ObstacleDistance(Vector3 To)
+    {
+        RaycastHit cast = new RaycastHit();
+        return (!(Physics.Raycast(transform.position, To, out cast, 12)) ? 0 : cast.distance);
+    }
+
+    public virtual int megaII()
+    {
+        int m;
+        // m counts down over the open directions, and the direction where it reaches 0 is chosen.
+        // Example: m=2 with down, up and left open: down gives 1, up gives 0 and picks "up", left
+        // gives -1. When m stays above 0, CurrentDirection is left as it was.
+        m = UnityEngine.Random.Range(0, 4);
+        if (!((napr == "down")))
+        {
+            if (!((ObstacleDistance(new Vector3(0, 0, -speed)) <= 0.6f)))
+            {
+                m--;
+                // Below z = -5, down is forced two times in three by resetting m to 0. Later open
+                // directions then push m negative, so they are not picked.
+                if (!(transform.position.z >= -5) && UnityEngine.Random.Range(0, 3) > 0)
+                {
+                    m = 0;
+                }
+                if ((m == 0))
+                {
+                    CurrentDirection = "down";
+                }
+            }
+        }
+        if (!((napr == "up")))
+        {
+            if (!((ObstacleDistance(new Vector3(0, 0, speed)) <= 0.6f)))
+            {
+                m--;
+                // Random.Range(0, 1) with int arguments always returns 0, so this branch never
+                // runs.
+                if (!(transform.position.z <= -5) && UnityEngine.Random.Range(0, 1) > 0)
+                {
+                    m = 0;
+                }
+                if ((m == 0))
+                {
+                    CurrentDirection = "up";
+                }
+            }
+        }
+        if (!((napr == "left")))
+        {
+            if (!((ObstacleDistance(new Vector3(speed, 0, 0)) <= 0.6f)))
+            {
+                m--;
+                if ((m == 0))
+                {
+                    CurrentDirection = "left";
+                }
+            }
+        }
+        if (!((napr == "right")))
+        {
+            if (!((ObstacleDistance(new Vector3(-speed, 0, 0)) <= 0.6f)))
+            {
+                m--;
+                if ((m == 0))
+                {
+                    CurrentDirection = "right";
+                }
+            }
+        }
+        return m;
+    }
+
+    public virtual void Patrol()
+    {
+        // Follows the same inverted naming as the player. "left" calls right1, which moves along
+        // +x.
+        switch (CurrentDirection)
+        {
+            case "left":
+            {
+                right1();
+                break;
+            }
+
+            case "right":
+            {
+                left1();
+                break;
+            }
+
+            case "up":
+            {
+                down1();
+                break;
+            }
+
+            case "down":
+            {
+                WalkUp();
+                break;
+            }
+        }
+    }
+
+    public virtual bool testWar()
+    {
+        bool flag = false;
+        // Checks all four axes in turn. If the hero shows in more than one, the last match decides
+        // napr and may fire again.
+        if ((testCol(new Vector3(0, 0, -speed)) == "hero"))
+        {
+            IsAttacking = true;
+            // The step sets napr to face the hero before atack reads it.
+            WalkUp();
+            atack();
+            flag = true;
+        }
+        if ((testCol(new Vector3(0, 0, speed)) == "hero"))
+        {
+            IsAttacking = true;
+            down1();
+            atack();
+            flag = true;
+        }
+        if ((testCol(new Vector3(speed, 0, 0)) == "hero"))
+        {
+            IsAttacking = true;
+            right1();
+            atack();
+            flag = true;
+        }
+        if ((testCol(new Vector3(-speed, 0, 0)) == "hero"))
+        {
+            IsAttacking = true;
+            left1();
+            atack();
+            flag = true;
+        }
+        if (!(flag))
+        {
+            IsAttacking = false;
+        }
+        return flag;
+    }
+
+    public virtual void atack()
+    {
+        if (IsAttacking)
+        {
+            IsAttacking = true;
+            switch (napr)
+            {
+                case "left":
+                {
+                    atack2(new Vector3(1, 0, 0));
+                    break;
+                }
+
+                case "right":
+                {
+                    atack2(new Vector3(-1, 0, 0));
+                    break;
+                }
+
+                case "up":
+                {
+                    atack2(new Vector3(0, 0, 1));
+                    break;
+                }
+
+                case "down":
+                {
+                    atack2(new Vector3(0, 0, -1));
+                    break;
+                }
+            }
+        }
+    }
+
+    public virtual void atack2(Vector3 kuda1)
+    {
+        atackC = true;
+        Bullet.renderer.enabled = false;
+        // oldTime2 and atackC are not read in this class.
+        oldTime4 = (Time.time + .5f);
+        oldTime2 = (Time.time + 2);
+        RaycastHit cast = new RaycastHit();
+        if (Physics.Raycast(transform.position, kuda1, out cast, 12))
+        {
+            if ((cast.transform.name == "hero"))
+            {
+                ((Control)cast.transform.GetComponent(typeof(Control))).live = (((Control)cast.transform.GetComponent(typeof(Control))).live - 1);
+            }
+            else
+            {
+                if ((cast.transform.name == "brik1"))
+                {
+                    Destroy(cast.transform.gameObject);
+                }
+                else
+                {
+                    if ((cast.transform.name == "brik2"))
+                    {
+                        Destroy(cast.transform.gameObject);
+                    }
+                    else
+                    {
+                        // A miss or an unknown object clears IsAttacking, so the enemy returns to
+                        // patrolling before the next line-of-sight check.
+                        atackC = false;
+                        IsAttacking = false;
+                    }
+                }
+            }
+        }
+    }
+}
