@@ -291,7 +291,7 @@ public class Enemy : MonoBehaviour
     public virtual void atack2(Vector3 kuda1)
     {
         atackC = true;
-        Bullet.renderer.enabled = false;
+        Bullet.renderer.enabled = true;
         // oldTime2 and atackC are not read in this class.
         oldTime4 = (Time.time + .5f);
         oldTime2 = (Time.time + 2);
