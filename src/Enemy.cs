@@ -96,7 +96,7 @@ public class Enemy : MonoBehaviour
     public virtual void StepBy(float xX, float yY)
     {
         // The enemy moves only if the nearest hit is more than 0.5 away. When nothing is hit
-        // within 12 units, ObstacleDistance returns 0, so the enemy also stops in open space.
+        // within 12 units, ObstacleDistance returns 12, so the way is open.
         if (!(((ObstacleDistance(new Vector3(xX, 0, yY)) <= 0.5f))))
         {
             transform.position = (transform.position + new Vector3(xX, 0, yY));
@@ -112,7 +112,7 @@ public class Enemy : MonoBehaviour
     public virtual float ObstacleDistance(Vector3 To)
     {
         RaycastHit cast = new RaycastHit();
-        return (!(Physics.Raycast(transform.position, To, out cast, 12)) ? 0 : cast.distance);
+        return (!(Physics.Raycast(transform.position, To, out cast, 12)) ? 12 : cast.distance);
     }
 
     public virtual int megaII()

@@ -140,10 +140,10 @@ public class GameTests
     public void AnEnemyPatrolsByItsSpeedUntilAnObstacleIsNear()
     {
         Enemy enemy = Program.AddEnemy(0, 0, Program.AddHero(3, 3).transform);
-        Program.Solid("wall", 0, -3);
         Program.Send("Start");
         Program.Frames(10);
         Assert.Equal(-0.5f, enemy.transform.position.z, 3);
+        Program.Solid("wall", 0, -3);
         Program.Frames(35);
         float stop = enemy.transform.position.z;
         Assert.InRange(stop, -2.06f, -1.94f);
