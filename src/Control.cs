@@ -36,31 +36,29 @@ public class Control : MonoBehaviour
             if (live > 0)
             {
                 // Tilt is measured against the device pose captured in Start, with a 0.2 dead
-                // zone. Only one axis is acted on per frame, checked in the order left, right,
-                // down, up.
+                // zone. Only one axis is acted on per frame, checked in the order right, left,
+                // up, down.
                 if (!(((Input.acceleration.x - InitialAccelX) <= 0.2f)))
                 {
-                    // Method names and the heading they set do not match. MoveLeft steps along -x
-                    // and sets napr to "right", so shots follow the movement actually made.
-                    MoveLeft();
+                    MoveRight();
                 }
                 else
                 {
                     if (!(((Input.acceleration.x - InitialAccelX) >= (-0.2f))))
                     {
-                        right();
+                        MoveLeft();
                     }
                     else
                     {
                         if (!(((Input.acceleration.y - InitialAccelY) <= 0.2f)))
                         {
-                            MoveDown();
+                            MoveUp();
                         }
                         else
                         {
                             if (!(((Input.acceleration.y - InitialAccelY) >= (-0.2f))))
                             {
-                                MoveUp();
+                                MoveDown();
                             }
                         }
                     }
@@ -138,28 +136,28 @@ public class Control : MonoBehaviour
         }
     }
 
-    public virtual void MoveLeft()
+    public virtual void MoveRight()
     {
         napr = "right";
         MoveBy(-speed, 0);
         hero.renderer.material = MatRIGHT;
     }
 
-    public virtual void right()
+    public virtual void MoveLeft()
     {
         napr = "left";
         MoveBy(speed, 0);
         hero.renderer.material = MatLEFT;
     }
 
-    public virtual void MoveUp()
+    public virtual void MoveDown()
     {
         napr = "down";
         MoveBy(0, -speed);
         hero.renderer.material = MatDOWN;
     }
 
-    public virtual void MoveDown()
+    public virtual void MoveUp()
     {
         napr = "up";
         MoveBy(0, speed);

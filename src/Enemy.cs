@@ -65,28 +65,28 @@ public class Enemy : MonoBehaviour
         }
     }
 
-    public virtual void left1()
+    public virtual void MoveRight()
     {
         napr = "right";
         StepBy(-speed, 0);
         transform.renderer.material = MatRIGHT2;
     }
 
-    public virtual void right1()
+    public virtual void MoveLeft()
     {
         napr = "left";
         StepBy(speed, 0);
         transform.renderer.material = MatLEFT2;
     }
 
-    public virtual void WalkUp()
+    public virtual void MoveDown()
     {
         napr = "down";
         StepBy(0, -speed);
         transform.renderer.material = MatDOWN2;
     }
 
-    public virtual void down1()
+    public virtual void MoveUp()
     {
         napr = "up";
         StepBy(0, speed);
@@ -183,31 +183,30 @@ public class Enemy : MonoBehaviour
 
     public virtual void Patrol()
     {
-        // Follows the same inverted naming as the player. "left" calls right1, which moves along
-        // +x.
+        // As for the player, "left" moves along +x.
         switch (CurrentDirection)
         {
             case "left":
             {
-                right1();
+                MoveLeft();
                 break;
             }
 
             case "right":
             {
-                left1();
+                MoveRight();
                 break;
             }
 
             case "up":
             {
-                down1();
+                MoveUp();
                 break;
             }
 
             case "down":
             {
-                WalkUp();
+                MoveDown();
                 break;
             }
         }
@@ -222,28 +221,28 @@ public class Enemy : MonoBehaviour
         {
             IsAttacking = true;
             // The step sets napr to face the hero before atack reads it.
-            WalkUp();
+            MoveDown();
             atack();
             flag = true;
         }
         if ((testCol(new Vector3(0, 0, speed)) == "hero"))
         {
             IsAttacking = true;
-            down1();
+            MoveUp();
             atack();
             flag = true;
         }
         if ((testCol(new Vector3(speed, 0, 0)) == "hero"))
         {
             IsAttacking = true;
-            right1();
+            MoveLeft();
             atack();
             flag = true;
         }
         if ((testCol(new Vector3(-speed, 0, 0)) == "hero"))
         {
             IsAttacking = true;
-            left1();
+            MoveRight();
             atack();
             flag = true;
         }
