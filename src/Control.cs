@@ -67,7 +67,7 @@ public class Control : MonoBehaviour
                 // fires at once.
                 if (Input.GetMouseButton(0) && !((Time.time <= oldTime5)))
                 {
-                    atack();
+                    Attack();
                     oldTime5 = (Time.time + 1);
                 }
             }
@@ -84,55 +84,55 @@ public class Control : MonoBehaviour
         }
     }
 
-    public virtual void atack()
+    public virtual void Attack()
     {
         switch (napr)
         {
             case "left":
             {
-                // speed here is a direction for the ray, not a length. test2 always casts up to 12
-                // units, so only its sign matters.
-                atack2(test2(new Vector3(speed, 0, 0)));
+                // speed here is a direction for the ray, not a length. FindTarget always casts up
+                // to 12 units, so only its sign matters.
+                Hit(FindTarget(new Vector3(speed, 0, 0)));
                 break;
             }
 
             case "right":
             {
-                atack2(test2(new Vector3(-speed, 0, 0)));
+                Hit(FindTarget(new Vector3(-speed, 0, 0)));
                 break;
             }
 
             case "up":
             {
-                atack2(test2(new Vector3(0, 0, speed)));
+                Hit(FindTarget(new Vector3(0, 0, speed)));
                 break;
             }
 
             case "down":
             {
-                atack2(test2(new Vector3(0, 0, -speed)));
+                Hit(FindTarget(new Vector3(0, 0, -speed)));
                 break;
             }
         }
     }
 
-    public virtual void atack2(Transform tf)
+    public virtual void Hit(Transform target)
     {
-        if (tf == null)
+        if (target == null)
         {
             return;
         }
-        nameAttack = tf.name;
+        nameAttack = target.name;
         // Hits are matched by exact object name. Only "brik" and "vrag" react, and only a "vrag"
         // hit brings the round closer to a win.
-        if (tf.name == "brik")
+        if (target.name == "brik")
         {
-            Destroy(tf.gameObject);
+            Destroy(target.gameObject);
         }
-        if (tf.name == "vrag")
+        if (target.name == "vrag")
         {
             vragN--;
-            Destroy(tf.gameObject);
+            Destroy(target.gameObject);
         }
     }
 
@@ -164,20 +164,20 @@ public class Control : MonoBehaviour
         hero.renderer.material = MatUP;
     }
 
-    public virtual void MoveBy(float xX, float yY)
+    public virtual void MoveBy(float x, float z)
     {
-        if (CanMove(new Vector3(xX, 0, yY)))
+        if (CanMove(new Vector3(x, 0, z)))
         {
-            hero.position = (hero.position + new Vector3(xX, 0, yY));
+            hero.position = (hero.position + new Vector3(x, 0, z));
         }
     }
 
-    public virtual bool CanMove(Vector3 To)
+    public virtual bool CanMove(Vector3 direction)
     {
         int cast;
         // Returns false when anything lies within 0.5 units in the direction of travel. So speed
         // steps larger than about 0.5 can pass into a collider.
-        if (Physics.Raycast(hero.position, To, 0.5f))
+        if (Physics.Raycast(hero.position, direction, 0.5f))
         {
             cast = 0;
         }
@@ -188,10 +188,10 @@ public class Control : MonoBehaviour
         return (cast != 0);
     }
 
-    public virtual Transform test2(Vector3 To)
+    public virtual Transform FindTarget(Vector3 direction)
     {
         RaycastHit cast = new RaycastHit();
-        // The nearest collider within 12 units along To, or null if nothing is hit.
-        return (!(Physics.Raycast(hero.position, To, out cast, 12)) ? null : cast.transform);
+        // The nearest collider within 12 units along direction, or null if nothing is hit.
+        return (!(Physics.Raycast(hero.position, direction, out cast, 12)) ? null : cast.transform);
     }
 }

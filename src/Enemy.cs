@@ -38,25 +38,26 @@ public class Enemy : MonoBehaviour
         {
             if (!((Time.time <= oldTime4)))
             {
-                // Hides the bullet once the 0.5 s set in atack2 has passed.
+                // Hides the bullet once the 0.5 s set in Shoot has passed.
                 Bullet.renderer.enabled = false;
             }
             if (!((Time.time <= oldTime3)))
             {
                 // Line of sight is checked every 2 seconds. That spacing also limits how often an
                 // enemy can shoot.
-                testWar();
+                LookForHero();
                 oldTime3 = (Time.time + 2);
             }
             if (!IsAttacking)
             {
                 if (!((Time.time <= oldTime)))
                 {
-                    // megaII is called twice when the first call returns a positive value. The
-                    // second call draws new random numbers and may change CurrentDirection again.
-                    if (megaII() > 0)
+                    // ChooseDirection is called twice when the first call returns a positive value.
+                    // The second call draws new random numbers and may change CurrentDirection
+                    // again.
+                    if (ChooseDirection() > 0)
                     {
-                        megaII();
+                        ChooseDirection();
                     }
                     oldTime = (Time.time + 2);
                 }
@@ -93,29 +94,29 @@ public class Enemy : MonoBehaviour
         transform.renderer.material = EnemyMaterialUp;
     }
 
-    public virtual void StepBy(float xX, float yY)
+    public virtual void StepBy(float x, float z)
     {
         // The enemy moves only if the nearest hit is more than 0.5 away. When nothing is hit
         // within 12 units, ObstacleDistance returns 12, so the way is open.
-        if (!(((ObstacleDistance(new Vector3(xX, 0, yY)) <= 0.5f))))
+        if (!(((ObstacleDistance(new Vector3(x, 0, z)) <= 0.5f))))
         {
-            transform.position = (transform.position + new Vector3(xX, 0, yY));
+            transform.position = (transform.position + new Vector3(x, 0, z));
         }
     }
 
-    public virtual string testCol(Vector3 To)
+    public virtual string ObstacleName(Vector3 direction)
     {
         RaycastHit cast = new RaycastHit();
-        return (!(Physics.Raycast(transform.position, To, out cast, 12)) ? System.String.Empty : cast.transform.name);
+        return (!(Physics.Raycast(transform.position, direction, out cast, 12)) ? System.String.Empty : cast.transform.name);
     }
 
-    public virtual float ObstacleDistance(Vector3 To)
+    public virtual float ObstacleDistance(Vector3 direction)
     {
         RaycastHit cast = new RaycastHit();
-        return (!(Physics.Raycast(transform.position, To, out cast, 12)) ? 12 : cast.distance);
+        return (!(Physics.Raycast(transform.position, direction, out cast, 12)) ? 12 : cast.distance);
     }
 
-    public virtual int megaII()
+    public virtual int ChooseDirection()
     {
         int m;
         // m counts down over the open directions, and the direction where it reaches 0 is chosen.
@@ -212,38 +213,38 @@ public class Enemy : MonoBehaviour
         }
     }
 
-    public virtual bool testWar()
+    public virtual bool LookForHero()
     {
         bool flag = false;
         // Checks all four axes in turn. If the hero shows in more than one, the last match decides
         // napr and may fire again.
-        if ((testCol(new Vector3(0, 0, -speed)) == "hero"))
+        if ((ObstacleName(new Vector3(0, 0, -speed)) == "hero"))
         {
             IsAttacking = true;
-            // The step sets napr to face the hero before atack reads it.
+            // The step sets napr to face the hero before Attack reads it.
             MoveDown();
-            atack();
+            Attack();
             flag = true;
         }
-        if ((testCol(new Vector3(0, 0, speed)) == "hero"))
+        if ((ObstacleName(new Vector3(0, 0, speed)) == "hero"))
         {
             IsAttacking = true;
             MoveUp();
-            atack();
+            Attack();
             flag = true;
         }
-        if ((testCol(new Vector3(speed, 0, 0)) == "hero"))
+        if ((ObstacleName(new Vector3(speed, 0, 0)) == "hero"))
         {
             IsAttacking = true;
             MoveLeft();
-            atack();
+            Attack();
             flag = true;
         }
-        if ((testCol(new Vector3(-speed, 0, 0)) == "hero"))
+        if ((ObstacleName(new Vector3(-speed, 0, 0)) == "hero"))
         {
             IsAttacking = true;
             MoveRight();
-            atack();
+            Attack();
             flag = true;
         }
         if (!(flag))
@@ -253,7 +254,7 @@ public class Enemy : MonoBehaviour
         return flag;
     }
 
-    public virtual void atack()
+    public virtual void Attack()
     {
         if (IsAttacking)
         {
@@ -262,32 +263,32 @@ public class Enemy : MonoBehaviour
             {
                 case "left":
                 {
-                    atack2(new Vector3(1, 0, 0));
+                    Shoot(new Vector3(1, 0, 0));
                     break;
                 }
 
                 case "right":
                 {
-                    atack2(new Vector3(-1, 0, 0));
+                    Shoot(new Vector3(-1, 0, 0));
                     break;
                 }
 
                 case "up":
                 {
-                    atack2(new Vector3(0, 0, 1));
+                    Shoot(new Vector3(0, 0, 1));
                     break;
                 }
 
                 case "down":
                 {
-                    atack2(new Vector3(0, 0, -1));
+                    Shoot(new Vector3(0, 0, -1));
                     break;
                 }
             }
         }
     }
 
-    public virtual void atack2(Vector3 kuda1)
+    public virtual void Shoot(Vector3 direction)
     {
         atackC = true;
         Bullet.renderer.enabled = true;
@@ -295,7 +296,7 @@ public class Enemy : MonoBehaviour
         oldTime4 = (Time.time + .5f);
         oldTime2 = (Time.time + 2);
         RaycastHit cast = new RaycastHit();
-        if (Physics.Raycast(transform.position, kuda1, out cast, 12))
+        if (Physics.Raycast(transform.position, direction, out cast, 12))
         {
             if ((cast.transform.name == "hero"))
             {

@@ -189,14 +189,14 @@ public class GameTests
         GameObject target = Program.Solid(name, 2, 0);
         Program.Send("Start");
         enemy.IsAttacking = true;
-        enemy.atack2(new Vector3(1, 0, 0));
+        enemy.Shoot(new Vector3(1, 0, 0));
         bool brick = name != "wall";
         Assert.Equal(!brick, InScene(target));
         Assert.Equal(brick, enemy.IsAttacking);
     }
 
     [Fact]
-    public void MegaIIPicksOnlyAnOpenDirection()
+    public void ChooseDirectionPicksOnlyAnOpenDirection()
     {
         Enemy enemy = Program.AddEnemy(0, 0, Program.AddHero(4, 4).transform);
         Program.Solid("wall", 0, 1);
@@ -206,7 +206,7 @@ public class GameTests
         Program.Send("Start");
         for (int i = 0; i < 30; i++)
         {
-            enemy.megaII();
+            enemy.ChooseDirection();
             Assert.Contains(enemy.CurrentDirection, new[] { "down", "right" });
         }
     }
