@@ -14,17 +14,17 @@ public class Control : MonoBehaviour
     public float speed;
     public Transform textP;
     public int live = 3;
-    public string napr;
+    public string facing;
     public string nameAttack;
     public int vragN = 3;
-    public float oldTime5;
+    public float nextShotTime;
     public float InitialAccelY;
     public float InitialAccelX;
 
     public virtual void Start()
     {
-        oldTime5 = 0;
-        napr = "up";
+        nextShotTime = 0;
+        facing = "up";
         InitialAccelX = Input.acceleration.x;
         InitialAccelY = Input.acceleration.y;
     }
@@ -63,12 +63,12 @@ public class Control : MonoBehaviour
                         }
                     }
                 }
-                // Shots are limited to one per second. oldTime5 starts at 0, so the first tap
+                // Shots are limited to one per second. nextShotTime starts at 0, so the first tap
                 // fires at once.
-                if (Input.GetMouseButton(0) && !((Time.time <= oldTime5)))
+                if (Input.GetMouseButton(0) && !((Time.time <= nextShotTime)))
                 {
                     Attack();
-                    oldTime5 = (Time.time + 1);
+                    nextShotTime = (Time.time + 1);
                 }
             }
             else
@@ -86,7 +86,7 @@ public class Control : MonoBehaviour
 
     public virtual void Attack()
     {
-        switch (napr)
+        switch (facing)
         {
             case "left":
             {
@@ -138,28 +138,28 @@ public class Control : MonoBehaviour
 
     public virtual void MoveRight()
     {
-        napr = "right";
+        facing = "right";
         MoveBy(-speed, 0);
         hero.renderer.material = MatRIGHT;
     }
 
     public virtual void MoveLeft()
     {
-        napr = "left";
+        facing = "left";
         MoveBy(speed, 0);
         hero.renderer.material = MatLEFT;
     }
 
     public virtual void MoveDown()
     {
-        napr = "down";
+        facing = "down";
         MoveBy(0, -speed);
         hero.renderer.material = MatDOWN;
     }
 
     public virtual void MoveUp()
     {
-        napr = "up";
+        facing = "up";
         MoveBy(0, speed);
         hero.renderer.material = MatUP;
     }

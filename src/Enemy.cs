@@ -9,16 +9,16 @@ public class Enemy : MonoBehaviour
     public Material MatLEFT2;
     public Material MatRIGHT2;
     public Transform Bullet;
-    public string napr;
+    public string facing;
     public float speed;
     public string CurrentDirection;
-    public float oldTime;
+    public float nextTurnTime;
     public bool IsAttacking;
     public GameObject patron;
     public bool atackC = false;
     public float oldTime2;
-    public float oldTime3;
-    public float oldTime4;
+    public float nextLookTime;
+    public float bulletHideTime;
     public Transform SecondBullet;
     public Transform hero;
 
@@ -27,8 +27,8 @@ public class Enemy : MonoBehaviour
         atackC = false;
         IsAttacking = false;
         CurrentDirection = "down";
-        napr = "down";
-        oldTime = (Time.time + 2);
+        facing = "down";
+        nextTurnTime = (Time.time + 2);
     }
 
     public virtual void Update()
@@ -36,21 +36,21 @@ public class Enemy : MonoBehaviour
         // All enemy behaviour stops once the player has no lives left.
         if (((Control)hero.GetComponent(typeof(Control))).live > 0)
         {
-            if (!((Time.time <= oldTime4)))
+            if (!((Time.time <= bulletHideTime)))
             {
                 // Hides the bullet once the 0.5 s set in Shoot has passed.
                 Bullet.renderer.enabled = false;
             }
-            if (!((Time.time <= oldTime3)))
+            if (!((Time.time <= nextLookTime)))
             {
                 // Line of sight is checked every 2 seconds. That spacing also limits how often an
                 // enemy can shoot.
                 LookForHero();
-                oldTime3 = (Time.time + 2);
+                nextLookTime = (Time.time + 2);
             }
             if (!IsAttacking)
             {
-                if (!((Time.time <= oldTime)))
+                if (!((Time.time <= nextTurnTime)))
                 {
                     // ChooseDirection is called twice when the first call returns a positive value.
                     // The second call draws new random numbers and may change CurrentDirection
@@ -59,7 +59,7 @@ public class Enemy : MonoBehaviour
                     {
                         ChooseDirection();
                     }
-                    oldTime = (Time.time + 2);
+                    nextTurnTime = (Time.time + 2);
                 }
                 Patrol();
             }
@@ -68,28 +68,28 @@ public class Enemy : MonoBehaviour
 
     public virtual void MoveRight()
     {
-        napr = "right";
+        facing = "right";
         StepBy(-speed, 0);
         transform.renderer.material = MatRIGHT2;
     }
 
     public virtual void MoveLeft()
     {
-        napr = "left";
+        facing = "left";
         StepBy(speed, 0);
         transform.renderer.material = MatLEFT2;
     }
 
     public virtual void MoveDown()
     {
-        napr = "down";
+        facing = "down";
         StepBy(0, -speed);
         transform.renderer.material = MatDOWN2;
     }
 
     public virtual void MoveUp()
     {
-        napr = "up";
+        facing = "up";
         StepBy(0, speed);
         transform.renderer.material = EnemyMaterialUp;
     }
@@ -123,7 +123,7 @@ public class Enemy : MonoBehaviour
         // Example: m=2 with down, up and left open: down gives 1, up gives 0 and picks "up", left
         // gives -1. When m stays above 0, CurrentDirection is left as it was.
         m = UnityEngine.Random.Range(0, 4);
-        if (!((napr == "down")))
+        if (!((facing == "down")))
         {
             if (!((ObstacleDistance(new Vector3(0, 0, -speed)) <= 0.6f)))
             {
@@ -140,7 +140,7 @@ public class Enemy : MonoBehaviour
                 }
             }
         }
-        if (!((napr == "up")))
+        if (!((facing == "up")))
         {
             if (!((ObstacleDistance(new Vector3(0, 0, speed)) <= 0.6f)))
             {
@@ -157,7 +157,7 @@ public class Enemy : MonoBehaviour
                 }
             }
         }
-        if (!((napr == "left")))
+        if (!((facing == "left")))
         {
             if (!((ObstacleDistance(new Vector3(speed, 0, 0)) <= 0.6f)))
             {
@@ -168,7 +168,7 @@ public class Enemy : MonoBehaviour
                 }
             }
         }
-        if (!((napr == "right")))
+        if (!((facing == "right")))
         {
             if (!((ObstacleDistance(new Vector3(-speed, 0, 0)) <= 0.6f)))
             {
@@ -217,11 +217,11 @@ public class Enemy : MonoBehaviour
     {
         bool flag = false;
         // Checks all four axes in turn. If the hero shows in more than one, the last match decides
-        // napr and may fire again.
+        // facing and may fire again.
         if ((ObstacleName(new Vector3(0, 0, -speed)) == "hero"))
         {
             IsAttacking = true;
-            // The step sets napr to face the hero before Attack reads it.
+            // The step turns facing toward the hero before Attack reads it.
             MoveDown();
             Attack();
             flag = true;
@@ -259,7 +259,7 @@ public class Enemy : MonoBehaviour
         if (IsAttacking)
         {
             IsAttacking = true;
-            switch (napr)
+            switch (facing)
             {
                 case "left":
                 {
@@ -293,7 +293,7 @@ public class Enemy : MonoBehaviour
         atackC = true;
         Bullet.renderer.enabled = true;
         // oldTime2 and atackC are not read in this class.
-        oldTime4 = (Time.time + .5f);
+        bulletHideTime = (Time.time + .5f);
         oldTime2 = (Time.time + 2);
         RaycastHit cast = new RaycastHit();
         if (Physics.Raycast(transform.position, direction, out cast, 12))

@@ -26,7 +26,7 @@ public class GameTests
         Input.acceleration = new Vector3(0, 0.3f, 0);
         Program.Frames(3);
         Assert.Equal(0.3f, hero.transform.position.z, 3);
-        Assert.Equal("up", hero.napr);
+        Assert.Equal("up", hero.facing);
         Assert.Equal("up", hero.transform.renderer.material.name);
         Program.Solid("wall", 0, 1.2f);
         Program.Frames(2);
