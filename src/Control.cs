@@ -174,24 +174,14 @@ public class Control : MonoBehaviour
 
     public virtual bool CanMove(Vector3 direction)
     {
-        int cast;
         // Returns false when anything lies within 0.5 units in the direction of travel. So speed
         // steps larger than about 0.5 can pass into a collider.
-        if (Physics.Raycast(hero.position, direction, 0.5f))
-        {
-            cast = 0;
-        }
-        else
-        {
-            cast = 1;
-        }
-        return (cast != 0);
+        return !Physics.Raycast(hero.position, direction, 0.5f);
     }
 
     public virtual Transform FindTarget(Vector3 direction)
     {
-        RaycastHit cast = new RaycastHit();
         // The nearest collider within 12 units along direction, or null if nothing is hit.
-        return (!(Physics.Raycast(hero.position, direction, out cast, 12)) ? null : cast.transform);
+        return (!(Physics.Raycast(hero.position, direction, out RaycastHit hit, 12)) ? null : hit.transform);
     }
 }

@@ -34,7 +34,7 @@ public class Enemy : MonoBehaviour
     public virtual void Update()
     {
         // All enemy behaviour stops once the player has no lives left.
-        if (((Control)hero.GetComponent(typeof(Control))).live > 0)
+        if (hero.GetComponent<Control>().live > 0)
         {
             if (!((Time.time <= bulletHideTime)))
             {
@@ -106,14 +106,12 @@ public class Enemy : MonoBehaviour
 
     public virtual string ObstacleName(Vector3 direction)
     {
-        RaycastHit cast = new RaycastHit();
-        return (!(Physics.Raycast(transform.position, direction, out cast, 12)) ? System.String.Empty : cast.transform.name);
+        return (!(Physics.Raycast(transform.position, direction, out RaycastHit hit, 12)) ? string.Empty : hit.transform.name);
     }
 
     public virtual float ObstacleDistance(Vector3 direction)
     {
-        RaycastHit cast = new RaycastHit();
-        return (!(Physics.Raycast(transform.position, direction, out cast, 12)) ? 12 : cast.distance);
+        return (!(Physics.Raycast(transform.position, direction, out RaycastHit hit, 12)) ? 12 : hit.distance);
     }
 
     public virtual int ChooseDirection()
@@ -295,24 +293,23 @@ public class Enemy : MonoBehaviour
         // oldTime2 and atackC are not read in this class.
         bulletHideTime = (Time.time + .5f);
         oldTime2 = (Time.time + 2);
-        RaycastHit cast = new RaycastHit();
-        if (Physics.Raycast(transform.position, direction, out cast, 12))
+        if (Physics.Raycast(transform.position, direction, out RaycastHit hit, 12))
         {
-            if ((cast.transform.name == "hero"))
+            if ((hit.transform.name == "hero"))
             {
-                ((Control)cast.transform.GetComponent(typeof(Control))).live = (((Control)cast.transform.GetComponent(typeof(Control))).live - 1);
+                hit.transform.GetComponent<Control>().live--;
             }
             else
             {
-                if ((cast.transform.name == "brik1"))
+                if ((hit.transform.name == "brik1"))
                 {
-                    Destroy(cast.transform.gameObject);
+                    Destroy(hit.transform.gameObject);
                 }
                 else
                 {
-                    if ((cast.transform.name == "brik2"))
+                    if ((hit.transform.name == "brik2"))
                     {
-                        Destroy(cast.transform.gameObject);
+                        Destroy(hit.transform.gameObject);
                     }
                     else
                     {

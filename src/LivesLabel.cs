@@ -14,7 +14,7 @@ public class LivesLabel : MonoBehaviour
     {
         // Reads live from the Control on hero every GUI pass, so hero must carry a Control
         // component.
-        GUI.Label(new Rect(10, 10, 100, 20), ("Жизни: " + ((Control)hero.GetComponent(typeof(Control))).live));
+        GUI.Label(new Rect(10, 10, 100, 20), ("Жизни: " + hero.GetComponent<Control>().live));
     }
 
     public virtual void Update()

@@ -81,9 +81,9 @@ namespace UnityEngine
 
         public override string name => gameObject.name;
         public Transform transform => gameObject.transform;
-        public Renderer renderer => (Renderer)GetComponent(typeof(Renderer));
+        public Renderer renderer => GetComponent<Renderer>();
 
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
+        public T GetComponent<T>() where T : Component => (T)gameObject.GetComponent(typeof(T));
     }
 
     public class Transform : Component
