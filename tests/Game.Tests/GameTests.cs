@@ -1,4 +1,4 @@
-// The game's jobs, run as the example joins them: scripts on GameObjects, Start, then frames.
+// The game run the way the example runs it: scripts on GameObjects, Start, then frames.
 using System;
 using System.IO;
 using UnityEngine;
