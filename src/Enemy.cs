@@ -213,7 +213,7 @@ public class Enemy : MonoBehaviour
 
     public virtual bool LookForHero()
     {
-        bool flag = false;
+        bool seen = false;
         // Checks all four axes in turn. If the hero shows in more than one, the last match decides
         // facing and may fire again.
         if ((ObstacleName(new Vector3(0, 0, -speed)) == "hero"))
@@ -222,41 +222,40 @@ public class Enemy : MonoBehaviour
             // The step turns facing toward the hero before Attack reads it.
             MoveDown();
             Attack();
-            flag = true;
+            seen = true;
         }
         if ((ObstacleName(new Vector3(0, 0, speed)) == "hero"))
         {
             IsAttacking = true;
             MoveUp();
             Attack();
-            flag = true;
+            seen = true;
         }
         if ((ObstacleName(new Vector3(speed, 0, 0)) == "hero"))
         {
             IsAttacking = true;
             MoveLeft();
             Attack();
-            flag = true;
+            seen = true;
         }
         if ((ObstacleName(new Vector3(-speed, 0, 0)) == "hero"))
         {
             IsAttacking = true;
             MoveRight();
             Attack();
-            flag = true;
+            seen = true;
         }
-        if (!(flag))
+        if (!(seen))
         {
             IsAttacking = false;
         }
-        return flag;
+        return seen;
     }
 
     public virtual void Attack()
     {
         if (IsAttacking)
         {
-            IsAttacking = true;
             switch (facing)
             {
                 case "left":
